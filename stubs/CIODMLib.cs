@@ -27,7 +27,8 @@ namespace CIODMLib
 	{
 		internal const string catalogsPath = @"SYSTEM\CurrentControlSet\Control\ContentIndex\Catalogs\";
 		private static bool running = true;
-		private static Hashtable catalogs = new Hashtable();
+		//by name, without regard to case, as the registry holds them
+		private static Hashtable catalogs = new Hashtable(StringComparer.OrdinalIgnoreCase);
 		private string[] catalogNames = new string[0];
 		private int current;
 

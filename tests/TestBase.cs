@@ -1,17 +1,16 @@
 using System;
+using System.Collections;
 using System.IO;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using Microsoft.Win32;
+using SearchLibrary.Plugin;
 using WISConnection;
-using Xunit;
-
-// The tests share the registry and the stand-ins' state.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// Each test gets a folder of its own, and removes the registry keys that it created.
+/// Each test gets a folder of its own, closes the plugin that it opened, and removes the
+/// registry keys that it created.
 /// </summary>
 public class TestBase : IDisposable
 {
@@ -20,6 +19,10 @@ public class TestBase : IDisposable
 	private RegistryKey[] roots = { Registry.LocalMachine, Registry.CurrentUser, Registry.ClassesRoot, Registry.ClassesRoot };
 	private string[] paths = { "SYSTEM", @"Software\SearchLibrary", ".fst", "fstfile" };
 	private bool[] existed = new bool[4];
+
+	protected FileSearchPlugin.FileSearchPlugin plugin;
+	protected SearchComponent search;
+	protected ArrayList calls = new ArrayList();
 
 	public TestBase()
 	{
@@ -35,6 +38,10 @@ public class TestBase : IDisposable
 
 	public void Dispose()
 	{
+		if (plugin != null)
+		{
+			plugin.closingPlugin();
+		}
 		new CIODMLib.AdminIndexServerClass().Start();
 		for (int i = 0; i < paths.Length; i++)
 		{
@@ -59,6 +66,18 @@ public class TestBase : IDisposable
 		ListView scopes = new ListView();
 		scopes.Items.Add(docs).Checked = true;
 		WISOptions.createIndex(Path.Combine(folder, "index"), scopes);
+	}
+
+	/// <summary>
+	/// The plugin as ThisPluginInterface.getPlugin creates it past the licence check.
+	/// </summary>
+	protected void open()
+	{
+		plugin = new FileSearchPlugin.FileSearchPlugin(ThisPluginInterface.pluginName);
+		search = plugin.getSearchComponent();
+		plugin.setResultsChangedHandler(() => calls.Add("changed"));
+		plugin.setSearchStartedHandler(() => calls.Add("started"));
+		plugin.setSearchFinishedHandler(() => calls.Add("finished"));
 	}
 
 	protected static Control find(Control panel, string name)

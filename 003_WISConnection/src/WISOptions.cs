@@ -17,8 +17,8 @@ namespace WISConnection
 
 		/// <summary>
 		/// Adds the catalog, writes its options, then restarts the service so they take effect
-		/// before the scopes are added. Checked items are added as exclusions, because the second
-		/// argument is the negation of Checked.
+		/// before the scopes are added. Checked items are searched: AddScope's second argument
+		/// excludes a scope, and it is the negation of Checked.
 		/// </summary>
 		public static void createIndex (string location, System.Windows.Forms.ListView scopes)
 		{
