@@ -53,7 +53,7 @@ public class FileSearchTests : TestBase
 		Assert.Empty(search.performSearch("sparrow"));
 		Assert.Empty(search.getLastResults());
 		Assert.Equal(new[] { "started", "finished", "changed", "started", "finished", "changed" }, calls.ToArray());
-		Assert.Equal(2, new ThisPluginInterface().getNumberOfSearches());
+		Assert.Equal(2, new NamedPlugin(name).getNumberOfSearches());
 	}
 
 	[Fact]

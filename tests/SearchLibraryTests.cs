@@ -29,33 +29,18 @@ public class SearchLibraryTests : TestBase
 		Assert.Equal("File Search", plugin.getPluginName());
 	}
 
-	private class NamedPlugin : PluginInterface
-	{
-		private string name;
-
-		public NamedPlugin(string inName)
-		{
-			name = inName;
-		}
-
-		public override string getPluginName()
-		{
-			return name;
-		}
-	}
-
 	[Fact]
 	public void PluginsSortByTheirSearchesThenByName()
 	{
 		RegistryAccess access = new RegistryAccess();
-		Assert.True(access.openRegistry("Web Search"));
+		Assert.True(access.openRegistry(name + "\\b"));
 		access.writeSetting("numberOfSearches", 2);
 		access.closeRegistry();
-		ArrayList plugins = new ArrayList { new NamedPlugin("Web Search"), new ThisPluginInterface(), new NamedPlugin("Mail Search") };
+		ArrayList plugins = new ArrayList { new NamedPlugin(name + "\\b"), new NamedPlugin(name + "\\a"), new NamedPlugin(name + "\\c") };
 
 		plugins.Sort();
 
-		Assert.Equal(new[] { "Mail Search", "File Search", "Web Search" }, plugins.ToArray().Select(p => ((PluginInterface)p).getPluginName()));
+		Assert.Equal(new[] { "c", "a", "b" }, plugins.ToArray().Select(p => ((PluginInterface)p).getPluginName().Substring(name.Length + 1)));
 	}
 
 	[Fact]
@@ -95,15 +80,15 @@ public class SearchLibraryTests : TestBase
 			result.setSortBy(written);
 		}
 		files.Sort();
-		Assert.Equal(new object[] { null, "c.txt", "b.txt", "a.txt" }, files.ToArray().Select(r => new HeaderFilename("Name", 100, true).provideMatch((Result)r)));
+		Assert.Equal(new object[] { null, "c.txt", "b.txt", "a.txt" }, files.ToArray().Select(r => (r as FileResult)?.getFilename()));
 
-		Header name = new HeaderFilename("Name", 100, true);
+		Header byName = new HeaderFilename("Name", 100, true);
 		foreach (Result result in files)
 		{
-			result.setSortBy(name);
+			result.setSortBy(byName);
 		}
 		files.Sort();
-		Assert.Equal(new object[] { null, "a.txt", "b.txt", "c.txt" }, files.ToArray().Select(r => name.provideMatch((Result)r)));
+		Assert.Equal(new object[] { null, "a.txt", "b.txt", "c.txt" }, files.ToArray().Select(r => byName.provideMatch((Result)r)));
 	}
 
 	[Fact]

@@ -16,9 +16,11 @@ public class TestBase : IDisposable
 {
 	protected string folder;
 	protected string docs;
-	private RegistryKey[] roots = { Registry.LocalMachine, Registry.CurrentUser, Registry.ClassesRoot, Registry.ClassesRoot };
-	private string[] paths = { "SYSTEM", @"Software\SearchLibrary", ".fst", "fstfile" };
-	private bool[] existed = new bool[4];
+	// The plugin's name, under which it keeps settings of its own.
+	protected string name = "Test " + Guid.NewGuid().ToString("N");
+	private RegistryKey[] roots = { Registry.LocalMachine, Registry.CurrentUser, Registry.CurrentUser, Registry.CurrentUser, Registry.ClassesRoot, Registry.ClassesRoot };
+	private string[] paths;
+	private bool[] existed = new bool[6];
 
 	protected FileSearchPlugin.FileSearchPlugin plugin;
 	protected SearchComponent search;
@@ -29,6 +31,7 @@ public class TestBase : IDisposable
 		folder = Path.Combine(Path.GetTempPath(), "filesearch-" + Guid.NewGuid().ToString("N"));
 		docs = Path.Combine(folder, "docs");
 		Directory.CreateDirectory(docs);
+		paths = new[] { "SYSTEM", @"Software\SearchLibrary", @"Software\SearchLibrary\File Search", @"Software\SearchLibrary\" + name, ".fst", "fstfile" };
 		for (int i = 0; i < paths.Length; i++)
 		{
 			RegistryKey key = roots[i].OpenSubKey(paths[i]);
@@ -69,15 +72,31 @@ public class TestBase : IDisposable
 	}
 
 	/// <summary>
-	/// The plugin as ThisPluginInterface.getPlugin creates it past the licence check.
+	/// The plugin as ThisPluginInterface.getPlugin creates it past the licence check, under the
+	/// test's name.
 	/// </summary>
 	protected void open()
 	{
-		plugin = new FileSearchPlugin.FileSearchPlugin(ThisPluginInterface.pluginName);
+		plugin = new FileSearchPlugin.FileSearchPlugin(name);
 		search = plugin.getSearchComponent();
 		plugin.setResultsChangedHandler(() => calls.Add("changed"));
 		plugin.setSearchStartedHandler(() => calls.Add("started"));
 		plugin.setSearchFinishedHandler(() => calls.Add("finished"));
+	}
+
+	protected class NamedPlugin : PluginInterface
+	{
+		private string pluginName;
+
+		public NamedPlugin(string inName)
+		{
+			pluginName = inName;
+		}
+
+		public override string getPluginName()
+		{
+			return pluginName;
+		}
 	}
 
 	protected static Control find(Control panel, string name)
