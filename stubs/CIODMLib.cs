@@ -238,7 +238,8 @@ namespace CIODMLib
 				scopesKey.Close();
 			}
 
-			ArrayList files = new ArrayList();
+			//by path, so that a file under two searched scopes counts once
+			Hashtable files = new Hashtable();
 			foreach (string folder in searched)
 			{
 				if (!Directory.Exists(folder))
@@ -247,19 +248,20 @@ namespace CIODMLib
 				}
 				foreach (string file in Directory.GetFiles(folder, "*", SearchOption.AllDirectories))
 				{
-					bool isExcluded = files.Contains(file);
+					bool isExcluded = false;
 					foreach (string exclude in excluded)
 					{
 						isExcluded = isExcluded || file.StartsWith(exclude);
 					}
 					if (!isExcluded)
 					{
-						files.Add(file);
+						files[file] = file;
 					}
 				}
 			}
-			files.Sort();
-			return files;
+			ArrayList sorted = new ArrayList(files.Keys);
+			sorted.Sort();
+			return sorted;
 		}
 	}
 }
