@@ -47,14 +47,14 @@ namespace Host
 		}
 
 		/// <summary>
-		/// Asks the plugin to start; a refusal ends in its purchase question.
+		/// Asks the plugin's information panel to start it; a refusal ends in its purchase question.
 		/// </summary>
 		private static void open(SearchInfo sender)
 		{
 			SearchPluginWrapper wrapper=null;
 			try
 			{
-				wrapper=plugin.getPlugin();
+				wrapper=sender.createPluginInstance();
 			}
 			catch (Exception e)
 			{
