@@ -54,6 +54,8 @@ namespace CIODMLib
 		{
 			RegistryKey catalogKey = Registry.LocalMachine.CreateSubKey(catalogsPath + catName);
 			catalogKey.SetValue("Location", catLocation);
+			//the stand-in's own record of the name as given, since Mono's registry lowers the case of key names
+			catalogKey.SetValue("Name", catName);
 			catalogKey.Close();
 			Directory.CreateDirectory(catLocation);
 			lock (catalogs)
@@ -64,7 +66,8 @@ namespace CIODMLib
 		}
 
 		/// <summary>
-		/// Throws, as the service does, when there is no such catalog.
+		/// Throws, as the service does, when there is no such catalog; the catalog keeps the name
+		/// that AddCatalog was given.
 		/// </summary>
 		public object GetCatalogByName(string catName)
 		{
@@ -76,10 +79,11 @@ namespace CIODMLib
 					catalogs.Remove(catName);
 					throw new COMException("There is no catalog named " + catName + ".");
 				}
+				string givenName = (string)catalogKey.GetValue("Name", catName);
 				catalogKey.Close();
 				if (catalogs[catName] == null)
 				{
-					catalogs[catName] = new CatAdm(catName);
+					catalogs[catName] = new CatAdm(givenName);
 				}
 				return catalogs[catName];
 			}

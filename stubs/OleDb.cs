@@ -2,7 +2,7 @@
 // under Mono, System.Data's OleDb classes only throw. It answers the Indexing Service SQL that
 // WISConnect writes, SELECT <columns> FROM scope() [WHERE CONTAINS (<property>, '... "phrase" ...
 // [WEIGHT(w)] ...') [OR CONTAINS (...)]...] [ORDER BY Rank DESC], from the files of the catalog's
-// searched scopes, best rank first.
+// searched scopes, best rank first. A phrase with no word in it is refused, as the service refuses it.
 using System.Collections;
 using System.Globalization;
 using System.IO;
@@ -69,6 +69,14 @@ namespace System.Data.OleDb
 				if (Array.FindIndex(columnNames, name => name.Equals(column, StringComparison.OrdinalIgnoreCase)) < 0)
 				{
 					throw new OleDbException("There is no column " + column + ".");
+				}
+			}
+
+			foreach (Capture restriction in query.Groups["restriction"].Captures)
+			{
+				if (!Regex.IsMatch(phrase.Match(restriction.Value).Groups["phrase"].Value, @"\w"))
+				{
+					throw new OleDbException("Expecting phrase in '" + restriction.Value + "'.");
 				}
 			}
 
