@@ -72,11 +72,14 @@ namespace System.Data.OleDb
 				}
 			}
 
-			foreach (Capture restriction in query.Groups["restriction"].Captures)
+			//each restriction's phrase, read once for all the files
+			Match[] restrictions = new Match[query.Groups["restriction"].Captures.Count];
+			for (int i = 0; i < restrictions.Length; i++)
 			{
-				if (!Regex.IsMatch(phrase.Match(restriction.Value).Groups["phrase"].Value, @"\w"))
+				restrictions[i] = phrase.Match(query.Groups["restriction"].Captures[i].Value);
+				if (!Regex.IsMatch(restrictions[i].Groups["phrase"].Value, @"\w"))
 				{
-					throw new OleDbException("Expecting phrase in '" + restriction.Value + "'.");
+					throw new OleDbException("Expecting phrase in '" + query.Groups["restriction"].Captures[i].Value + "'.");
 				}
 			}
 
@@ -93,15 +96,15 @@ namespace System.Data.OleDb
 				string title = isHtml ? Regex.Match(text, @"<title>(.*?)</title>", RegexOptions.IgnoreCase | RegexOptions.Singleline).Groups[1].Value : "";
 				Match author = Regex.Match(text, "<meta\\s+name=\"author\"\\s+content=\"([^\"]*)\"", RegexOptions.IgnoreCase);
 
-				double rank = query.Groups["property"].Captures.Count == 0 ? 1 : 0;
-				for (int i = 0; i < query.Groups["property"].Captures.Count; i++)
+				double rank = restrictions.Length == 0 ? 1 : 0;
+				for (int i = 0; i < restrictions.Length; i++)
 				{
 					string property = query.Groups["property"].Captures[i].Value;
 					string within = property.Equals("Contents", StringComparison.OrdinalIgnoreCase) ? text
 						: property.Equals("Filename", StringComparison.OrdinalIgnoreCase) ? Path.GetFileName(file)
 						: property.Equals("DocTitle", StringComparison.OrdinalIgnoreCase) ? title : null;
-					Match restriction = phrase.Match(query.Groups["restriction"].Captures[i].Value);
-					if (within == null || !restriction.Success)
+					Match restriction = restrictions[i];
+					if (within == null)
 					{
 						throw new OleDbException("The provider can't read CONTAINS (" + property + ", '" + query.Groups["restriction"].Captures[i].Value + "').");
 					}
