@@ -12,7 +12,7 @@ namespace SearchLibrary.Common
 		public struct SHFILEINFO
 		{
 		public IntPtr hIcon;
-		public IntPtr iIcon;
+		public int iIcon;
 		public uint dwAttributes;
         [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 260)]
 		public string szDisplayName;
