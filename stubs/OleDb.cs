@@ -11,6 +11,14 @@ using System.Text.RegularExpressions;
 using CIODMLib;
 using Microsoft.Win32;
 
+namespace System.Data
+{
+	public enum CommandBehavior
+	{
+		CloseConnection = 32
+	}
+}
+
 namespace System.Data.OleDb
 {
 	public class OleDbException : ExternalException
@@ -39,8 +47,12 @@ namespace System.Data.OleDb
 			catalogKey.Close();
 		}
 
+		/// <summary>
+		/// The provider holds nothing for a connection but the catalog it names.
+		/// </summary>
 		public void Close()
 		{
+			catalogName = null;
 		}
 	}
 
@@ -56,7 +68,10 @@ namespace System.Data.OleDb
 		public OleDbConnection Connection { get; set; }
 		public string CommandText { get; set; }
 
-		public OleDbDataReader ExecuteReader()
+		/// <summary>
+		/// With CloseConnection, closing the reader closes the command's connection.
+		/// </summary>
+		public OleDbDataReader ExecuteReader(CommandBehavior behavior)
 		{
 			Match query = select.Match(CommandText);
 			if (!query.Success)
@@ -133,7 +148,7 @@ namespace System.Data.OleDb
 				ranks.Insert(at, rank);
 				rows.Insert(at, row);
 			}
-			return new OleDbDataReader(rows, columns);
+			return new OleDbDataReader(rows, columns, (behavior & CommandBehavior.CloseConnection) != 0 ? Connection : null);
 		}
 	}
 
@@ -142,11 +157,13 @@ namespace System.Data.OleDb
 		private ArrayList rows;
 		private string[] columns;
 		private int current = -1;
+		private OleDbConnection connection;
 
-		internal OleDbDataReader(ArrayList inRows, string[] inColumns)
+		internal OleDbDataReader(ArrayList inRows, string[] inColumns, OleDbConnection inConnection)
 		{
 			rows = inRows;
 			columns = inColumns;
+			connection = inConnection;
 		}
 
 		public bool Read()
@@ -172,6 +189,10 @@ namespace System.Data.OleDb
 
 		public void Close()
 		{
+			if (connection != null)
+			{
+				connection.Close();
+			}
 		}
 	}
 }

@@ -42,7 +42,7 @@ namespace WISConnection
 
         /// <summary>
         /// Runs caller-supplied SQL against the catalog as is. Returns null when the provider
-        /// raises an error; the open connection is left for the reader to hold.
+        /// raises an error; closing the reader closes the connection.
         /// </summary>
         public static System.Data.OleDb.OleDbDataReader freeQuery(string searchSQL)
         {
@@ -56,11 +56,12 @@ namespace WISConnection
                 myCommand.Connection = myConnection;
                 myCommand.CommandText = searchSQL;
                 myConnection.Open();
-                RetVal = myCommand.ExecuteReader();
+                RetVal = myCommand.ExecuteReader(System.Data.CommandBehavior.CloseConnection);
             }
             catch (OleDbException ex)
             {
                 System.Console.WriteLine("Error querying indexing service!" + ex.ErrorCode);
+                myConnection.Close();
             }
 
             return RetVal;
@@ -98,11 +99,12 @@ namespace WISConnection
 
                 myCommand.CommandText = qu;
                 myConnection.Open();
-                RetVal = myCommand.ExecuteReader();
+                RetVal = myCommand.ExecuteReader(System.Data.CommandBehavior.CloseConnection);
             }
             catch (OleDbException ex)
             {
                 System.Console.WriteLine("Error querying indexing service!" + ex.ErrorCode);
+                myConnection.Close();
             }
 
             return RetVal;

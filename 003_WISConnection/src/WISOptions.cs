@@ -230,8 +230,9 @@ namespace WISConnection
 			//delete the entire catalog and all subkeys and values
 			Registry.LocalMachine.DeleteSubKeyTree(WISConnect.getCatalogRegistryPath());
 
-			//delete the old index location folder.
-			Directory.Delete(indexLocation, true);
+			//delete the old index location folder, if the catalog had one.
+			if (indexLocation != null && indexLocation != "")
+				Directory.Delete(indexLocation, true);
 		}
 	
 
