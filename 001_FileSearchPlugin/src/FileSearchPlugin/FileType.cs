@@ -124,10 +124,13 @@ namespace FileSearchPlugin {
 						RegistryKey defIconKey = iconKey.OpenSubKey("DefaultIcon");
 						if(defIconKey != null) {
 							path = (string)defIconKey.GetValue("");
-							path = path.Replace("%SystemRoot%", "C:\\Windows");
+							if(path != null) path = path.Replace("%SystemRoot%", "C:\\Windows");
+							defIconKey.Close();
 						}
+						iconKey.Close();
 					}
 				}
+				key.Close();
 			}
 			return path;
 		}
@@ -171,7 +174,7 @@ namespace FileSearchPlugin {
 				int ind = filename.LastIndexOf(".");
 				System.Console.WriteLine(filename + " = " + ind);
 				if(ind >= 0) {
-					String newExt = filename.Substring(ind);
+					String newExt = filename.Substring(ind).ToLower();
 					String path = getIconPath(newExt);
 					if(path == null) 
 						path = "%1";
@@ -197,8 +200,8 @@ namespace FileSearchPlugin {
 		public int getImageListIndexOf(string filename) {
 			string temp = filename.ToLower();
 			int index = -1;
-			for(int i = 0; i < allExtensions.Length && index == -1; i++) {
-				if(temp.EndsWith(allExtensions[i])) {
+			for(int i = 0; i < iconTypes.Count && index == -1; i++) {
+				if(temp.EndsWith((string)iconTypes[i])) {
 					index = i;
 				}
 			}
@@ -278,7 +281,8 @@ namespace FileSearchPlugin {
 				else
 					extension += inExtensions[i];
 			}
-			allExtensions = inExtensions;
+			extension = extension.ToLower();
+			allExtensions = extension.Split(delimeter);
 			setupIcons();
 		}
 	}

@@ -102,7 +102,8 @@ namespace FileSearchPlugin
 				else
 					path += inPaths[i];
 			}
-			allPaths = inPaths;
+			path = path.ToLower();
+			allPaths = path.Split(delimeter);
 		}
 
 		/// <summary>
@@ -111,7 +112,7 @@ namespace FileSearchPlugin
 		public override void askUser() {
 			FolderBrowserDialog dialog = new FolderBrowserDialog();
 			dialog.SelectedPath = path;
-			dialog.ShowDialog();
+			if(dialog.ShowDialog() != DialogResult.OK) return;
 			path = dialog.SelectedPath.ToLower();
 			allPaths = path.Split(delimeter);
 			name = dialog.SelectedPath;
