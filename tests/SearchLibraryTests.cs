@@ -3,6 +3,7 @@ using System.Collections;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Windows.Forms;
 using FileSearchPlugin;
 using Microsoft.Win32;
@@ -143,6 +144,8 @@ public class SearchLibraryTests : TestBase
 	{
 		Registry.ClassesRoot.CreateSubKey(".fst").SetValue("", "fstfile");
 		Registry.ClassesRoot.CreateSubKey(@"fstfile\DefaultIcon").SetValue("", @"%SystemRoot%\system32\shell32.dll,3");
+		Registry.ClassesRoot.CreateSubKey(".fsn").SetValue("", "fsnfile");
+		Registry.ClassesRoot.CreateSubKey(@"fsnfile\DefaultIcon");
 
 		FileType type = new FileType(".fst", "Test files", true);
 		FileType others = new FileType("", "Other files", true, true);
@@ -150,6 +153,8 @@ public class SearchLibraryTests : TestBase
 		others.addNewIcon("/data/x.unknown");
 
 		Assert.Null(type.getDefaultIcon());
+		Assert.Null(new FileType(".fsn", "Files with an empty icon key", true).getDefaultIcon());
+		Assert.Equal(12, (int)Marshal.OffsetOf(typeof(SHFILEINFO), "dwAttributes"));
 		Assert.Null(others.getIconFor("/data/x.fst"));
 		Assert.Equal(@"C:\Windows\system32\shell32.dll,3", typeof(FileType).GetMethod("getIconPath", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(type, new object[] { ".fst" }));
 	}

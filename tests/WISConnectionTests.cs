@@ -186,6 +186,10 @@ public class WISConnectionTests : TestBase
 		Assert.Null(Registry.LocalMachine.OpenSubKey(WISConnect.getCatalogRegistryPath()));
 		Assert.False(Directory.Exists(Path.Combine(folder, "index")));
 		Assert.Null(WISConnect.query("x"));
+
+		//with no index there is no folder to remove
+		WISOptions.deleteIndex();
+		Assert.Null(Registry.LocalMachine.OpenSubKey(WISConnect.getCatalogRegistryPath()));
 	}
 
 	[Fact]
